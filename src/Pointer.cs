@@ -110,8 +110,14 @@ public class Pointer : MonoBehaviour
 
     public void OnTriggerEnter(Collider col)
     {
-
-
+        if (col.gameObject.tag == "StartPoint")
+        {
+            Picked();
+        }
+        else if (col.gameObject.tag == "EndPoint" && pickup)
+        {
+            End();
+        }
     }
 
     public void timoff()

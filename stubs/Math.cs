@@ -75,7 +75,8 @@ namespace UnityEngine
         public static Quaternion LookRotation(Vector3 forward)
         {
             var f = Num.Vector3.Normalize(forward);
-            var right = Num.Vector3.Normalize(Num.Vector3.Cross(Num.Vector3.UnitY, f));
+            var side = Num.Vector3.Cross(Num.Vector3.UnitY, f);
+            var right = side == Num.Vector3.Zero ? Num.Vector3.UnitX : Num.Vector3.Normalize(side);
             var up = Num.Vector3.Cross(f, right);
             return new Quaternion(Num.Quaternion.CreateFromRotationMatrix(new Num.Matrix4x4(
                 right.X, right.Y, right.Z, 0f, up.X, up.Y, up.Z, 0f, f.X, f.Y, f.Z, 0f, 0f, 0f, 0f, 1f)));

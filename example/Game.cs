@@ -50,7 +50,14 @@ public static class Game
             }
             else if (words[0] == "enter" && trigger != null)
             {
-                Engine.Enter(buses[PlayerPrefs.GetInt("truckSelected") - 1], trigger);
+                // A kinematic body is held in place: the bus drives only while the game frees it.
+                var bus = buses[PlayerPrefs.GetInt("truckSelected") - 1];
+                if (bus.GetComponent<Rigidbody>().isKinematic)
+                {
+                    Console.WriteLine(line + ": the bus is held and cannot drive now");
+                    return;
+                }
+                Engine.Enter(bus, trigger);
             }
             else if (words[0] == "load" || words[0] == "enter")
             {

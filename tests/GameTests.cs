@@ -182,7 +182,8 @@ public class GameTests : IDisposable
         Assert.True(Shown("EndPoint1"));
         Assert.True(Shown("EndMarker1"));
         Assert.False(Shown("StartPoint1"));
-        Assert.True(Find("Bus1").GetComponent<Rigidbody>().isKinematic);
+        Do("enter EndPoint");
+        Assert.Contains("the bus is held", output.ToString());
         Do("wait 5");
         Assert.False(Find("Bus1").GetComponent<Rigidbody>().isKinematic);
         Assert.True(Find("Bus1").GetComponent<RCC_CarControllerV3>().enabled);
@@ -206,8 +207,8 @@ public class GameTests : IDisposable
     public void NoAdBetweenLevelsOnceAdsAreRemovedAndDayFollowsNight()
     {
         PlayerPrefs.SetInt("RemoveAds", 1);
-        Do("load Stage_1", "Picked_Points", "enter StartPoint", "enter EndPoint", "wait 2.1", "nextButton");
-        Do("Picked_Points", "enter StartPoint", "enter EndPoint", "wait 2.1", "nextButton");
+        Do("load Stage_1", "Picked_Points", "enter StartPoint", "wait 5", "enter EndPoint", "wait 2.1", "nextButton");
+        Do("Picked_Points", "enter StartPoint", "wait 5", "enter EndPoint", "wait 2.1", "nextButton");
         Assert.True(Shown("Level3"));
         Assert.Equal("DaySkybox", RenderSettings.skybox.name);
         Assert.True(RenderSettings.fog);
@@ -236,7 +237,7 @@ public class GameTests : IDisposable
     [Fact]
     public void ClearedLevelStopsTheClock()
     {
-        Do("load Stage_1", "Picked_Points", "enter StartPoint", "enter EndPoint", "wait 70");
+        Do("load Stage_1", "Picked_Points", "enter StartPoint", "wait 5", "enter EndPoint", "wait 70");
         Assert.True(Shown("LevelClear"));
         Assert.False(Shown("GameOver"));
         Assert.Equal(0, Count("Level_Failed"));

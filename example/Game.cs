@@ -34,7 +34,7 @@ public static class Game
         }
         try
         {
-            var trigger = buses == null ? null : GameObject.FindGameObjectWithTag(words.Last())?.GetComponent<Collider>();
+            var trigger = words[0] == "enter" && buses != null ? GameObject.FindGameObjectWithTag(words.Last())?.GetComponent<Collider>() : null;
             if (words[0] == "wait")
             {
                 Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));

@@ -275,15 +275,8 @@ public class GameTests : IDisposable
         Do("load Stage_1");
         var arrow = Find("Arrow").transform;
         var forward = new Vector3(0f, 0f, 1f);
-        Near(Direction(arrow.position, new Vector3(0f, 0f, 100f)), arrow.rotation * forward);
+        Near(System.Numerics.Vector3.Normalize(new Vector3(0f, 0f, 100f) - arrow.position), arrow.rotation * forward);
         Do("Picked_Points", "enter StartPoint");
-        Near(Direction(arrow.position, new Vector3(0f, 0f, 400f)), arrow.rotation * forward);
-    }
-
-    static Vector3 Direction(Vector3 from, Vector3 to)
-    {
-        var step = to - from;
-        float length = Vector3.Distance(from, to);
-        return new Vector3(step.x / length, step.y / length, step.z / length);
+        Near(System.Numerics.Vector3.Normalize(new Vector3(0f, 0f, 400f) - arrow.position), arrow.rotation * forward);
     }
 }

@@ -78,8 +78,8 @@ public class dailygiftcontroller : MonoBehaviour {
         }
         maxdaycount = maxdayscount;
 
-        // Last claim was yesterday (by day and month), so the streak continues.
-        if (DateTime.Now.AddDays(-1).Day == lastgiftdatetime.Day && DateTime.Now.AddDays(-1).Month == lastgiftdatetime.Month)
+        // Last claim was yesterday, so the streak continues.
+        if (DateTime.Now.AddDays(-1).Date == lastgiftdatetime.Date)
         {
             canusergetgift = true;
             D.OnButton_UpperEdge1();
@@ -87,7 +87,7 @@ public class dailygiftcontroller : MonoBehaviour {
         else
         {
             // Already claimed today, so nothing is offered until tomorrow.
-            if (DateTime.Now.Day == lastgiftdatetime.Day && DateTime.Now.Month == lastgiftdatetime.Month)
+            if (DateTime.Now.Date == lastgiftdatetime.Date)
             {
                 canusergetgift = false;
             }
@@ -150,16 +150,21 @@ public class dailygiftcontroller : MonoBehaviour {
                     break;
                 case 1:
                     Debug.Log("20 gold");
-                    PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore") + 300);
+                    PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore") + 200);
                     source.Play();
                     break;
                 case 2:
                     Debug.Log("30 gold");
-                    PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore") + 400);
+                    PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore") + 300);
                     source.Play();
                     break;
                 case 3:
                     Debug.Log("40 gold");
+                    PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore") + 400);
+                    source.Play();
+                    break;
+                case 4:
+                    Debug.Log("50 gold");
                     PlayerPrefs.SetInt("totalScore", PlayerPrefs.GetInt("totalScore") + 500);
                     source.Play();
                     break;

@@ -130,7 +130,8 @@ public class GameTests : IDisposable
         PlayerPrefs.SetString("lastgiftdatetime", DateTime.Now.AddDays(-1).ToLongDateString());
         PlayerPrefs.SetInt("dayscount", 2);
         Do("load Menu", "claim");
-        Assert.Equal(500, PlayerPrefs.GetInt("totalScore"));
+        Assert.Equal("300 COINS", Find("Day3Amount").GetComponent<Text>().text);
+        Assert.Equal(400, PlayerPrefs.GetInt("totalScore"));
         Assert.Equal(3, PlayerPrefs.GetInt("dayscount"));
 
         PlayerPrefs.SetString("lastgiftdatetime", DateTime.Now.AddDays(-3).ToLongDateString());
@@ -138,7 +139,7 @@ public class GameTests : IDisposable
         Assert.True(Find("Day1Claim").GetComponent<Button>().interactable);
         Assert.False(Shown("Day1Claimed"));
         Do("claim");
-        Assert.Equal(600, PlayerPrefs.GetInt("totalScore"));
+        Assert.Equal(500, PlayerPrefs.GetInt("totalScore"));
         Assert.Equal(1, PlayerPrefs.GetInt("dayscount"));
     }
 
@@ -148,6 +149,7 @@ public class GameTests : IDisposable
         PlayerPrefs.SetString("lastgiftdatetime", DateTime.Now.AddDays(-1).ToLongDateString());
         PlayerPrefs.SetInt("dayscount", 4);
         Do("load Menu", "claim");
+        Assert.Equal(500, PlayerPrefs.GetInt("totalScore"));
         Assert.Equal(0, PlayerPrefs.GetInt("dayscount"));
     }
 

@@ -41,6 +41,11 @@ public class Pointer : MonoBehaviour
 
     GameObject Endpoint;
 
+    // Level one's points, switched off once it is played, are woken when level ten leads back to it.
+    GameObject firstStartpoint;
+
+    GameObject firstEndpoint;
+
     AnimPlay play;
 
     public GameObject play2;
@@ -94,6 +99,8 @@ public class Pointer : MonoBehaviour
         time = GameObject.FindGameObjectWithTag("Timer").GetComponent<Timer>();
         Startpoint = GameObject.FindGameObjectWithTag("StartPoint");
         Endpoint = GameObject.FindGameObjectWithTag("EndPoint");
+        firstStartpoint = Startpoint;
+        firstEndpoint = Endpoint;
         timeObj[t].SetActive(false);
         i = PlayerPrefs.GetInt("truckSelected") - 1;
         
@@ -469,6 +476,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
+            t = 3;
             levels[2].SetActive(false);
             levels[3].SetActive(true);
             lights.SetActive(true);
@@ -488,6 +496,7 @@ public class Pointer : MonoBehaviour
       
         else if (levels[3].activeSelf)
         {
+            t = 4;
             levels[3].SetActive(false);
             levels[4].SetActive(true);
             lights.SetActive(false);
@@ -514,6 +523,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
+            t = 5;
             levels[4].SetActive(false);
             levels[5].SetActive(true);
             lights.SetActive(true);
@@ -533,6 +543,7 @@ public class Pointer : MonoBehaviour
       
         else if (levels[5].activeSelf)
         {
+            t = 6;
             levels[5].SetActive(false);
             levels[6].SetActive(true);
             lights.SetActive(false);
@@ -540,6 +551,8 @@ public class Pointer : MonoBehaviour
             directionalLight.SetActive(true);
             RenderSettings.ambientLight = new Color32(175, 187, 212, 0);
             cubeMap.SetActive(true);
+            CameraHight.Cameraheight_Day();
+            headLight.GetComponent<Animator>().enabled = false;
 
             scorepoint = scorepoint + 400;
             ScoreText.text = scorepoint.ToString();
@@ -557,6 +570,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
+            t = 7;
             levels[6].SetActive(false);
             levels[7].SetActive(true);
             lights.SetActive(true);
@@ -564,6 +578,8 @@ public class Pointer : MonoBehaviour
             directionalLight.SetActive(false);
             RenderSettings.ambientLight = new Color32(106, 106, 106, 0);
             cubeMap.SetActive(false);
+            headLight.GetComponent<Animator>().enabled = true;
+            CameraHight.Cameraheight_Night();
 
             scorepoint = scorepoint + 450;
             ScoreText.text = scorepoint.ToString();
@@ -575,6 +591,7 @@ public class Pointer : MonoBehaviour
         else if (levels[7].activeSelf)
         {
 
+            t = 8;
             levels[7].SetActive(false);
             levels[8].SetActive(true);
             lights.SetActive(false);
@@ -582,6 +599,8 @@ public class Pointer : MonoBehaviour
             directionalLight.SetActive(true);
             RenderSettings.ambientLight = new Color32(175, 187, 212, 0);
             cubeMap.SetActive(true);
+            CameraHight.Cameraheight_Day();
+            headLight.GetComponent<Animator>().enabled = false;
 
             scorepoint = scorepoint + 500;
             ScoreText.text = scorepoint.ToString();
@@ -599,6 +618,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
+            t = 9;
             levels[8].SetActive(false);
             levels[9].SetActive(true);
             lights.SetActive(true);
@@ -606,6 +626,8 @@ public class Pointer : MonoBehaviour
             directionalLight.SetActive(false);
             RenderSettings.ambientLight = new Color32(106, 106, 106, 0);
             cubeMap.SetActive(false);
+            headLight.GetComponent<Animator>().enabled = true;
+            CameraHight.Cameraheight_Night();
 
             scorepoint = scorepoint + 550;
             ScoreText.text = scorepoint.ToString();
@@ -616,13 +638,18 @@ public class Pointer : MonoBehaviour
        
         else if (levels[9].activeSelf)
         {
+            t = 0;
             levels[9].SetActive(false);
-            levels[1].SetActive(true);
+            levels[0].SetActive(true);
+            firstStartpoint.SetActive(true);
+            firstEndpoint.SetActive(true);
             lights.SetActive(false);
             RenderSettings.skybox = skyboxes[1];
             directionalLight.SetActive(true);
             RenderSettings.ambientLight = new Color32(175, 187, 212, 0);
             cubeMap.SetActive(true);
+            CameraHight.Cameraheight_Day();
+            headLight.GetComponent<Animator>().enabled = false;
             scorepoint = scorepoint + 600;
             ScoreText.text = scorepoint.ToString();
             controller[0].lowBeamHeadLightsOn = false;

@@ -218,6 +218,24 @@ public class GameTests : IDisposable
     }
 
     [Fact]
+    public void EachClearedLevelHidesItsTimerAndTheTenthLeadsBackToTheFirstByDay()
+    {
+        Do("load Stage_1", "Picked_Points");
+        for (int level = 1; level <= 10; level++)
+        {
+            Do("enter StartPoint");
+            Assert.True(Shown("TimerDisplay" + level));
+            Do("wait 5", "enter EndPoint", "wait 2.1");
+            Assert.False(Shown("TimerDisplay" + level));
+            Do("nextButton");
+        }
+        Assert.True(Shown("Level1"));
+        Assert.Equal("DaySkybox", RenderSettings.skybox.name);
+        Do("enter StartPoint");
+        Assert.InRange(Timer.gameTimer, 59.9f, 60f);
+    }
+
+    [Fact]
     public void EndPointBeforeThePickUpDoesNothing()
     {
         Do("load Stage_1", "Picked_Points", "enter EndPoint", "wait 3");

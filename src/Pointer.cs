@@ -88,8 +88,8 @@ public class Pointer : MonoBehaviour
 
     public ArrowDirection coll;
 
-    private int i;
-    private int t;
+    private int selectedBus;
+    private int currentLevel;
     [HideInInspector]
     public bool goat_move;
 
@@ -101,8 +101,8 @@ public class Pointer : MonoBehaviour
         Endpoint = GameObject.FindGameObjectWithTag("EndPoint");
         firstStartpoint = Startpoint;
         firstEndpoint = Endpoint;
-        timeObj[t].SetActive(false);
-        i = PlayerPrefs.GetInt("truckSelected") - 1;
+        timeObj[currentLevel].SetActive(false);
+        selectedBus = PlayerPrefs.GetInt("truckSelected") - 1;
         
     }
 
@@ -216,12 +216,12 @@ public class Pointer : MonoBehaviour
         cam.enabled = false;
         arrow.collide = false;
 
-        body[i].isKinematic = true;
-        body[i].velocity = Vector3.zero;
+        body[selectedBus].isKinematic = true;
+        body[selectedBus].velocity = Vector3.zero;
         Startpoint.SetActive(false);
 
-        controller[i].enabled = false;
-        controller[i].speed = 0;
+        controller[selectedBus].enabled = false;
+        controller[selectedBus].speed = 0;
 
         
 
@@ -346,12 +346,12 @@ public class Pointer : MonoBehaviour
         Debug.Log("Camera2 ");
         cam.enabled = false;
 
-        body[i].isKinematic = true;
-        body[i].velocity = Vector3.zero;
+        body[selectedBus].isKinematic = true;
+        body[selectedBus].velocity = Vector3.zero;
 
         Endpoint.SetActive(false);
         cam1.enabled = true;
-        timeObj[t].SetActive(false);
+        timeObj[currentLevel].SetActive(false);
         play2.SetActive(false);
 
         StartCoroutine(levelComplete());
@@ -359,7 +359,7 @@ public class Pointer : MonoBehaviour
 
     public void G_Player()
     {
-        Intansiate_player player1 = body[i].GetComponent<Intansiate_player>();
+        Intansiate_player player1 = body[selectedBus].GetComponent<Intansiate_player>();
         player1.Genrate();
 
 
@@ -370,12 +370,12 @@ public class Pointer : MonoBehaviour
 		Analytics.CustomEvent("Level_Failed");
         cam.enabled = false;
        
-        body[i].isKinematic = true;
-        body[i].velocity = Vector3.zero;
+        body[selectedBus].isKinematic = true;
+        body[selectedBus].velocity = Vector3.zero;
 
         Endpoint.SetActive(false);
         cam1.enabled = true;
-        timeObj[t].SetActive(false);
+        timeObj[currentLevel].SetActive(false);
         play2.SetActive(false);
     }
 
@@ -422,7 +422,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
-            t = 1;
+            currentLevel = 1;
             levels[0].SetActive(false);
             levels[1].SetActive(true);
             lights.SetActive(true);
@@ -446,7 +446,7 @@ public class Pointer : MonoBehaviour
 
         else if (levels[1].activeSelf)
         {
-            t = 2;
+            currentLevel = 2;
             levels[1].SetActive(false);
             levels[2].SetActive(true);
             lights.SetActive(false);
@@ -476,7 +476,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
-            t = 3;
+            currentLevel = 3;
             levels[2].SetActive(false);
             levels[3].SetActive(true);
             lights.SetActive(true);
@@ -496,7 +496,7 @@ public class Pointer : MonoBehaviour
       
         else if (levels[3].activeSelf)
         {
-            t = 4;
+            currentLevel = 4;
             levels[3].SetActive(false);
             levels[4].SetActive(true);
             lights.SetActive(false);
@@ -523,7 +523,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
-            t = 5;
+            currentLevel = 5;
             levels[4].SetActive(false);
             levels[5].SetActive(true);
             lights.SetActive(true);
@@ -543,7 +543,7 @@ public class Pointer : MonoBehaviour
       
         else if (levels[5].activeSelf)
         {
-            t = 6;
+            currentLevel = 6;
             levels[5].SetActive(false);
             levels[6].SetActive(true);
             lights.SetActive(false);
@@ -570,7 +570,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
-            t = 7;
+            currentLevel = 7;
             levels[6].SetActive(false);
             levels[7].SetActive(true);
             lights.SetActive(true);
@@ -591,7 +591,7 @@ public class Pointer : MonoBehaviour
         else if (levels[7].activeSelf)
         {
 
-            t = 8;
+            currentLevel = 8;
             levels[7].SetActive(false);
             levels[8].SetActive(true);
             lights.SetActive(false);
@@ -618,7 +618,7 @@ public class Pointer : MonoBehaviour
             controller[0].highBeamHeadLightsOn = true;
             controller[1].lowBeamHeadLightsOn = true;
             controller[1].highBeamHeadLightsOn = true;
-            t = 9;
+            currentLevel = 9;
             levels[8].SetActive(false);
             levels[9].SetActive(true);
             lights.SetActive(true);
@@ -638,7 +638,7 @@ public class Pointer : MonoBehaviour
        
         else if (levels[9].activeSelf)
         {
-            t = 0;
+            currentLevel = 0;
             levels[9].SetActive(false);
             levels[0].SetActive(true);
             firstStartpoint.SetActive(true);
@@ -685,8 +685,8 @@ public class Pointer : MonoBehaviour
     {
         yield return new WaitForSeconds(5f);
         cam.enabled = true;
-        body[i].isKinematic = false;
-        controller[i].enabled = true;
+        body[selectedBus].isKinematic = false;
+        controller[selectedBus].enabled = true;
         cam1.enabled = false;
     }
 

@@ -7,7 +7,7 @@ public class PoliceFollow : MonoBehaviour
 
     public Transform[] target;
 
-    private int i;
+    private int selectedBus;
 
     private float yVelocity = 0f;
 
@@ -24,7 +24,7 @@ public class PoliceFollow : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        i = PlayerPrefs.GetInt("truckSelected") - 1;
+        selectedBus = PlayerPrefs.GetInt("truckSelected") - 1;
 
         StartCoroutine(follower(0.01f));
 
@@ -33,24 +33,24 @@ public class PoliceFollow : MonoBehaviour
     IEnumerator follower(float s)
     {
         yield return new WaitForSeconds(s);
-        transform.position = target[i].position;
+        transform.position = target[selectedBus].position;
     }
 
     // Update is called once per frame
     void Update()
     {
 
-        float targetY = Mathf.SmoothDampAngle(transform.eulerAngles.y, target[i].eulerAngles.y, ref yVelocity, 5.0f);
+        float targetY = Mathf.SmoothDampAngle(transform.eulerAngles.y, target[selectedBus].eulerAngles.y, ref yVelocity, 5.0f);
 
-        Vector3 targetPos = target[i].position;
+        Vector3 targetPos = target[selectedBus].position;
         targetPos += Quaternion.Euler(0f, targetY, 0f) * new Vector3(0f, 0f, -distance);
 
-        this.transform.rotation = playerBus[i].rotation;
-        Vector3 goPos = target[i].TransformPoint(new Vector3(0, 0f, -1));
+        this.transform.rotation = playerBus[selectedBus].rotation;
+        Vector3 goPos = target[selectedBus].TransformPoint(new Vector3(0, 0f, -1));
 
         transform.position = Vector3.SmoothDamp(transform.position, goPos, ref velocity, smoothTime);
 
-        Vector3 relativePos = target[i].position - transform.position;
+        Vector3 relativePos = target[selectedBus].position - transform.position;
 
         Quaternion rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(relativePos), rotSpeed * Time.deltaTime);
 

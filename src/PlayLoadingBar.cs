@@ -54,7 +54,7 @@ public class PlayLoadingBar : MonoBehaviour
                 
             }
             // The "0%" format turns 0.4 into "40%".
-            percent.text = (loadingBar.value).ToString("0%");
+            percent.text = loadingBar.value.ToString("0%");
         }
     }
 }

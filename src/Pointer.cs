@@ -109,7 +109,7 @@ public class Pointer : MonoBehaviour
 
     private void Update()
     {
-        ScoreText.text = string.Empty + PlayerPrefs.GetInt("totalScore").ToString();
+        ScoreText.text = PlayerPrefs.GetInt("totalScore").ToString();
 
 
 
@@ -359,8 +359,7 @@ public class Pointer : MonoBehaviour
 
     public void G_Player()
     {
-        Intansiate_player player1 = body[selectedBus].GetComponent<Intansiate_player>();
-        player1.Genrate();
+        body[selectedBus].GetComponent<Intansiate_player>().Genrate();
 
 
     }
